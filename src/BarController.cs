@@ -90,8 +90,8 @@ public class BarController : MonoBehaviour
 
     /// <summary>
     /// Each linked bar moves by the dragged bar's step times its factor. If that step would push a
-    /// linked bar above capY, the drag target is cut back first. Later links and this bar then use
-    /// the reduced target.
+    /// linked bar past ±capY, the drag target is cut back first, so that the bar stops at the cap it
+    /// would pass. Later links and this bar then use the reduced target.
     /// </summary>
     public void MoveBar(float speed, MovementType movement)
     {
@@ -115,7 +115,7 @@ public class BarController : MonoBehaviour
                     {
                         Debug.Log("bar1capreached");
                         //if outside of play area
-                        var diff = (y - capY) / magnitudeBar1;
+                        var diff = (y - Mathf.Clamp(y, -capY, capY)) / magnitudeBar1;
 
                         mousePos = new Vector2(mousePos.x, mousePos.y - diff);
                     }
@@ -133,7 +133,7 @@ public class BarController : MonoBehaviour
 
                     if (capReached(y))
                     {
-                        var diff = (y - capY) / magnitudeBar2;
+                        var diff = (y - Mathf.Clamp(y, -capY, capY)) / magnitudeBar2;
 
                         mousePos = new Vector2(mousePos.x, mousePos.y - diff);
                     }

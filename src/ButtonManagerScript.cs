@@ -396,6 +396,7 @@ public class ButtonManagerScript : MonoBehaviour {
     // Use this for initialization
     void Start() {
         settingButtons[0].GetComponent<Image>().DOFade(0.75f, 0);
+        CheckOrientation();
         // Delayed by a second, presumably so the social manager can finish connecting first.
         Invoke("checkLoggedInToGP", 1f);
     }

@@ -182,7 +182,8 @@ public class Master : MonoBehaviour
         {
             if(Keyhole1.isWin && Keyhole2.isWin)
             {
-                
+                gameActive = false;
+                SetBarPosition(startPosition);
             }
         }
     }

@@ -16,6 +16,7 @@ public class PlayerManagerScript : MonoBehaviour
     void Start()
     {
         SocialMgr = GameObject.FindGameObjectWithTag("SocialManager");
+        LoadState();
     }
     
     /// <summary>

@@ -1,0 +1,13 @@
+using System;
+
+// Starts a scene (game, prototype [keyhole], sliders, benchmark 0|1) and runs the player's commands
+// from standard input, one a line.
+if (!Scenes.Load(args)) {
+    Console.Error.WriteLine("scenes: " + Scenes.Names);
+    return 2;
+}
+string line;
+while ((line = Console.ReadLine()) != null) {
+    Console.Write(Commands.Run(line));
+}
+return 0;
