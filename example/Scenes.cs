@@ -23,8 +23,10 @@ public class PointerHooks : MonoBehaviour {
 public static class Scenes {
     public const string Names = "game, prototype [keyhole], sliders, benchmark 0|1";
 
+    /// <summary>Starts the program anew on the scene the arguments name.</summary>
     public static bool Load(string[] args) {
         string scene = args.Length > 0 ? args[0] : "game";
+        Engine.Restart();
         if (scene == "game") Engine.LoadScene(Game);
         else if (scene == "prototype") Engine.LoadScene(() => Prototype(args.Contains("keyhole")));
         else if (scene == "sliders") Engine.LoadScene(Sliders);
@@ -76,8 +78,7 @@ public static class Scenes {
 
     /// <summary>
     /// The game: 14 bars with their handles, every manager with its Inspector fields, the menu and
-    /// settings panels with their buttons. A new start of the program: the scripts' static state
-    /// is as it is when the game is launched.
+    /// settings panels with their buttons. The scripts' static state is as it is at launch.
     /// </summary>
     public static void Game() {
         LevelManagerScript.levels.Clear();
@@ -260,12 +261,12 @@ public static class Scenes {
             hole.keyhole = hole == master.Keyhole1 ? 1 : 2;
             hole.transform.position = new Vector3(hole.keyhole * 2 - 6, 0);
             BoxCollider2D trigger = hole.gameObject.AddComponent<BoxCollider2D>();
-            trigger.size = new Vector2(0.5f, 0.5f);
+            trigger.size = new Vector2(0.3f, 0.3f);
             trigger.isTrigger = true;
             if (keyhole) {
                 GameObject key = Make("Key " + hole.keyhole, 0, 0, bars[hole.keyhole - 1].transform, "Key");
                 key.transform.localScale = new Vector3(2.5f, 5, 1);
-                key.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+                key.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
                 hole.key = key.transform;
             }
         }

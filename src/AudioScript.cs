@@ -28,7 +28,11 @@ public class AudioScript : MonoBehaviour {
         return 0.5f + value;
     }
 
+    // Only while a bar is pressed: the moves made when a level is dealt stay silent.
     public void PlayBarAudio(GameObject bar, float value, AudioSource source) {
+        if (ActiveSlider == null) {
+            return;
+        }
         source.pitch = Pitch(value);
         source.volume = barVolume;
         if (!source.isPlaying) {

@@ -159,11 +159,13 @@ public class BarManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Where the bars stand becomes the start of every drag, and the handles go back on their bars.
+    /// The bars stand at the level's start, which becomes the start of every drag, and the handles go
+    /// back on their bars.
     /// </summary>
     public void SetBackToStartDone() {
         for (int i = 0; i < bars.Length; i++) {
-            bars[i].GetComponent<BarLogic>().prevValue = bars[i].GetComponent<Slider>().value;
+            bars[i].GetComponent<Slider>().value = startValues[i];
+            bars[i].GetComponent<BarLogic>().prevValue = startValues[i];
             bars[i].GetComponent<BarLogic>().ActualDrag.GetComponent<TouchScript>().setPosition();
         }
     }
