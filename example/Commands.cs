@@ -114,6 +114,7 @@ public static class Commands {
             if (button != null) parts.Add(button.interactable ? "button on" : "button off");
             if (audio != null) parts.Add(FormattableString.Invariant($"audio {(audio.clip == null ? "none" : audio.clip.name)} volume {audio.volume:0.00} pitch {audio.pitch:0.00}") + (audio.isPlaying ? " playing" : ""));
             if (box != null) parts.Add(box.isTrigger ? "trigger" : "collider");
+            if (o.transform.localScale != new Vector3(1, 1, 1)) parts.Add("scale " + o.transform.localScale);
             if (parts.Count > 0) screen.AppendLine(o.name + ": " + string.Join(", ", parts) + ", at " + o.transform.position);
         }
         return screen.AppendLine("Screen: " + Screen.orientation).ToString();

@@ -8,6 +8,10 @@ if (!Scenes.Load(args)) {
 }
 string line;
 while ((line = Console.ReadLine()) != null) {
-    Console.Write(Commands.Run(line));
+    try {
+        Console.Write(Commands.Run(line));
+    } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) {
+        Console.WriteLine("commands: " + Commands.Help);
+    }
 }
 return 0;
