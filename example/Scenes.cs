@@ -222,7 +222,7 @@ public static class Scenes {
         Press("Portrait", 150, -150, settings, buttons.ChangeToPortrait);
 
         tutorials.BarMgr = barManager.gameObject;
-        tutorials.Tutorial1 = Hint(1, new Vector3(-100, 300), new Vector3(-100, 0)).gameObject;
+        tutorials.Tutorial1 = Hint(1, new Vector3(-500, 300), new Vector3(-500, 0)).gameObject;
         tutorials.Tutorial2 = Hint(2, new Vector3(100, 300), new Vector3(100, 0)).gameObject;
         tutorials.Tutorial3 = Hint(3, new Vector3(0, -900), new Vector3(0, -900)).gameObject;
         tutorials.startPos = tutorials.Tutorial1.GetComponent<TouchTutorial>().startPosition;

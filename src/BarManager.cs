@@ -62,6 +62,7 @@ public class BarManager : MonoBehaviour {
         for (int i = 0; i < bars.Length; i++) {
             BarLogic bar = bars[i].GetComponent<BarLogic>();
             bars[i].SetActive(links[i] >= 0);
+            bar.enabled = true;
             bars[i].tag = "Bar";
             bars[i].GetComponent<Slider>().interactable = true;
             bar.connections = Mathf.Max(links[i], 0);
@@ -93,8 +94,11 @@ public class BarManager : MonoBehaviour {
         playing = true;
     }
 
+    // Until the next level is dealt, the bars' own rules stop too: they would read the next
+    // level's counter against this level's solved bars.
     void Win() {
         playing = false;
+        foreach (GameObject bar in bars) bar.GetComponent<BarLogic>().enabled = false;
         TimeMgr.GetComponent<TimeManagerScript>().TimerPause();
         chordManagerScript.Instance.winSoundPlay();
         BarAnimator.GetComponent<BarAnimation>().WinFadeAnimations();

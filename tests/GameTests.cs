@@ -56,15 +56,15 @@ public class GameTests : Play {
     [Fact]
     public void PressingABarSoundsItsNoteInTuneAtTheMiddleAndReleaseSilencesIt() {
         Load("game");
-        PointerHooks hooks = Find("Handle G").GetComponent<PointerHooks>();
-        AudioSource note = Bar("G").GetComponent<AudioSource>();
+        PointerHooks hooks = Find("Handle E").GetComponent<PointerHooks>();
+        AudioSource note = Bar("E").GetComponent<AudioSource>();
 
         hooks.down.Invoke();
         Do("wait 0.1");
         Assert.True(note.isPlaying);
         Assert.Equal(1f, note.volume);
         Assert.Equal(1.375f, note.pitch, 3);
-        Bar("G").value = 0.5f;
+        Bar("E").value = 0.5f;
         Do("wait 0.1");
         Assert.Equal(1f, note.pitch, 3);
         hooks.up.Invoke();
@@ -78,13 +78,13 @@ public class GameTests : Play {
     [Fact]
     public void WinningPlaysTheChordAndFadeSavesAndDealsTheNextLevel() {
         Load("game");
-        Do("drag Slider G 0.5", "wait 0.5");
+        Do("drag Slider E 0.5", "wait 0.5");
 
         Assert.Contains("analytics: level completed {current level: 2, highest level: 2, time to complete: ", Printed);
         Assert.Contains("number of taps: 1}", Printed);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelCounter"));
         Assert.Equal(1, PlayerPrefs.GetInt("ColorChanger"));
-        Assert.True(Bar("G").GetComponent<AudioSource>().volume > 0.5f);
+        Assert.True(Bar("E").GetComponent<AudioSource>().volume > 0.5f);
         Assert.True(Alpha("Down Bar 1") > 0);
         Assert.Contains("Background: alpha 1.00 colour #CC4C4C", Commands.Run("show"));
 
@@ -93,6 +93,7 @@ public class GameTests : Play {
         Do("wait 0.2");
         Assert.Equal("2", Shown("Level"));
         Assert.Equal(new[] { "Slider E", "Slider H" }, ShownBars);
+        Assert.True(Bar("E").interactable);
     }
 
     [Fact]
@@ -178,9 +179,9 @@ public class GameTests : Play {
 
         Do("click Menu", "wait 0.8", "click Settings", "wait 0.8");
         Assert.Equal(Find("Settings End").transform.position, Find("Settings Panel").transform.position);
-        Do("drag Slider G 0.5", "wait 1.1");
+        Do("drag Slider E 0.5", "wait 1.1");
         Assert.Equal(Find("Settings Start").transform.position, Find("Settings Panel").transform.position);
-        Assert.Equal(0.875f, Bar("G").value);
+        Assert.Equal(0.875f, Bar("E").value);
     }
 
     [Theory]
@@ -202,7 +203,7 @@ public class GameTests : Play {
         Assert.Equal("3", Shown("Level"));
         Do("click Decrease", "click Decrease", "click Decrease");
         Assert.Equal("1", Shown("Level"));
-        Assert.Equal(new[] { "Slider G" }, ShownBars);
+        Assert.Equal(new[] { "Slider E" }, ShownBars);
     }
 
     [Fact]
@@ -220,8 +221,8 @@ public class GameTests : Play {
         StartAt(3);
         Do("click Menu", "wait 0.8", "click Level 1");
         Assert.Equal("1", Shown("Level"));
-        Assert.Equal(new[] { "Slider G" }, ShownBars);
-        Assert.Equal(0.875f, Bar("G").value);
+        Assert.Equal(new[] { "Slider E" }, ShownBars);
+        Assert.Equal(0.875f, Bar("E").value);
     }
 
     [Fact]
@@ -229,7 +230,7 @@ public class GameTests : Play {
         Load("game");
         Do("click Landscape");
         Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
-        Assert.Equal(400, Bar("G").GetComponent<LayoutElement>().preferredWidth);
+        Assert.Equal(400, Bar("E").GetComponent<LayoutElement>().preferredWidth);
 
         Screen.orientation = ScreenOrientation.Portrait;
         Load("game");

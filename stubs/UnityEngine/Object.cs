@@ -83,6 +83,9 @@ namespace UnityEngine {
     public class MonoBehaviour : Component {
         internal bool awoken, enabledSent, started;
 
+        // While off, the behaviour gets no Start, Update or OnEnable; turned on again, OnEnable.
+        public bool enabled = true;
+
         public void StartCoroutine(string methodName) => Engine.StartCoroutine(this, methodName, null);
 
         public void StartCoroutine(string methodName, object value) => Engine.StartCoroutine(this, methodName, value);
