@@ -157,6 +157,7 @@ public class BarLogic : MonoBehaviour {
     /// or any value other than 1, 2 or 3, all links stay null.
     /// </summary>
     void RandomSelectBars() {
+        choices.Clear();
         if (connections == 0) {
             Bar1 = null;
             Bar2 = null;
@@ -166,9 +167,7 @@ public class BarLogic : MonoBehaviour {
             Bar2 = null;
             Bar3 = null;
 
-            // `choices` is never cleared here, so bars from an earlier call stay in the list and
-            // can be added a second time; a bar listed twice can be picked twice, because only one
-            // copy is removed.
+            // `choices` is cleared above, so each bar is listed once and only as it stands now.
             for (var i = 0; i < bars.Length; i++) {
                 if (bars[i].activeSelf && bars[i].GetComponent<BarLogic>().currentConnected != bars[i].GetComponent<BarLogic>().maxConnected) {
                     choices.Add(bars[i]);
@@ -378,7 +377,16 @@ public class BarLogic : MonoBehaviour {
             bars[i].GetComponent<Slider>().colors = barsColor[i];
             bars[i].gameObject.tag = "Bar";
         }
-
+        // The linked bars were locked only while the drag lasted.
+        if (Bar1 != null) {
+            Bar1.interactable = true;
+        }
+        if (Bar2 != null) {
+            Bar2.interactable = true;
+        }
+        if (Bar3 != null) {
+            Bar3.interactable = true;
+        }
     }
 
    /// <summary>

@@ -67,7 +67,6 @@ public class BarManager : MonoBehaviour {
             bars[i].GetComponent<Slider>().interactable = true;
             bar.connections = Mathf.Max(links[i], 0);
             bar.currentConnected = 0;
-            bar.choices.Clear();
             bars[i].GetComponent<Slider>().value = 0.5f;
             bar.prevValue = 0.5f;
         }

@@ -416,6 +416,7 @@ public class ButtonManagerScript : MonoBehaviour {
         audioMgr.GetComponent<AudioScript>().PlayClickSound();
 
         timerStart = 0;
+        holdTimer = 0;
         holdingIncrease = true;
 
     }
@@ -444,6 +445,7 @@ public class ButtonManagerScript : MonoBehaviour {
         audioMgr.GetComponent<AudioScript>().PlayClickSound();
 
         timerStart = 0;
+        holdTimer = 0;
         holdingDecrease = true;
 
     }

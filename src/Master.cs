@@ -54,7 +54,7 @@ public class Master : MonoBehaviour
             {
                 // Only colliders tagged "Bar" become the drag target. A press elsewhere keeps the
                 // previous target until the button is released.
-                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), transform.position);
+                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 
                 if (hit.collider != null)
                 {

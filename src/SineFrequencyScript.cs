@@ -11,6 +11,12 @@ public class SineFrequencyScript : MonoBehaviour
 	
 	#region Unity Standard Functions
 
+	void Awake()
+	{
+		// The tone is generated for the device's own output rate.
+		outputSampleRate = AudioSettings.outputSampleRate;
+	}
+
 	/// <summary>
 	/// Runs on the audio thread and fills interleaved samples. Only the first two channels of each
 	/// frame are written.
@@ -35,8 +41,9 @@ public class SineFrequencyScript : MonoBehaviour
                          data[i + 1] = data[i];
                      }
                       
-                      // increase by the wavelength interval
-                      localtheta += waveLength;
+                      // increase by the wavelength interval, kept within one turn so the float
+                      // keeps its precision
+                      localtheta = (localtheta + waveLength) % (2 * Mathf.PI);
 
                  }
 

@@ -145,6 +145,7 @@ public class GameTests : Play {
         Do("drag Slider E 0.5", "wait 0.6");
         Assert.Equal(0.5f, Bar("E").value, 3);
         Assert.False(Bar("E").interactable);
+        Assert.True(Bar("H").interactable);
         Do("wait 3");
         Assert.True(Alpha("Hint 2") > 0);
 
@@ -307,9 +308,12 @@ public class GameTests : Play {
         }
     }
 
+    /// <summary>Level 21 dealt again after level 20, so each bar picks its links a second time.</summary>
     [Fact]
     public void LinksAreDistinctFactorsAwayFromZeroAndNoBarTakesMoreThanThree() {
         StartAt(21);
+        Do("click Menu", "wait 0.8", "click Decrease", "click Increase", "wait 0.1");
+        Assert.Equal(14, ShownBars.Length);
         foreach (BarLogic bar in ShownBars.Select(name => Find(name).GetComponent<BarLogic>())) {
             float[] factors = { bar.magnitudeBar1, bar.magnitudeBar2, bar.magnitudeBar3 };
             Assert.All(factors, f => Assert.InRange(Mathf.Abs(f), 0.205f, 0.805f));

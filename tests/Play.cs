@@ -21,6 +21,7 @@ public abstract class Play : IDisposable {
         Console.SetOut(printed);
         PlayerPrefs.DeleteAll();
         Billing.AnswerPaid = false;
+        AudioOutput.sampleRate = 44100;
         SignIn.SignOut();
         Screen.orientation = ScreenOrientation.Portrait;
         UnityEngine.Random.InitState(7);

@@ -91,15 +91,20 @@ public class PrototypeTests : Play {
         Assert.True(Slider(1).value < 0.8f);
     }
 
-    [Fact]
-    public void TheToneIsA440HertzSine() {
+    /// <summary>At the device's own rate, and still in tune after the tone has played a while.</summary>
+    [Theory]
+    [InlineData(44100)]
+    [InlineData(48000)]
+    public void TheToneIsA440HertzSine(int sampleRate) {
+        AudioOutput.sampleRate = sampleRate;
         Load("sliders");
         string file = Path.Combine(Path.GetTempPath(), "bars-tests-tone.wav");
+        Commands.Run("audio 10 " + file);
         Assert.Equal("wrote " + file + "\n", Commands.Run("audio 1 " + file));
 
         byte[] wav = File.ReadAllBytes(file);
         short[] left = Enumerable.Range(0, (wav.Length - 44) / 4).Select(i => BitConverter.ToInt16(wav, 44 + i * 4)).ToArray();
-        Assert.Equal(44100, left.Length);
+        Assert.Equal(sampleRate, left.Length);
         Assert.Equal(440, Enumerable.Range(1, left.Length - 1).Count(i => left[i - 1] < 0 && left[i] >= 0));
         Assert.InRange(left.Max(), 32700, 32767);
     }
