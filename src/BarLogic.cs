@@ -270,7 +270,7 @@ public class BarLogic : MonoBehaviour {
             gameObject.tag = "Primary";
             // The value is clamped by the Slider to its range, so an offset that would go past 0
             // or 1 stops at the end.
-            GetComponent<Slider>().value = (GetComponent<Slider>().value) + startPos;
+            GetComponent<Slider>().value = GetComponent<Slider>().value + startPos;
             // prevValue must equal the new value, or the next drag would apply the jump a second
             // time to the linked bars.
             prevValue = GetComponent<Slider>().value;
@@ -285,7 +285,7 @@ public class BarLogic : MonoBehaviour {
     //Interactions
     public void OnPointerDown() {
         AudioPlayer.GetComponent<AudioScript>().ActiveSlider = GetComponent<Slider>();
-        AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(gameObject, gameObject.GetComponent<Slider>().value, BarSounds[0]);
+        AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(gameObject, GetComponent<Slider>().value, BarSounds[0]);
         ActualDrag.GetComponent<TouchScript>().setPosition();
         // An Untagged bar, set by the A key, ignores presses; only the audio and the drag position
         // above still run.
@@ -315,42 +315,42 @@ public class BarLogic : MonoBehaviour {
                 }
             }
 
-            if (GetComponent<BarLogic>().Bar1 != null) {
-                AudioPlayer.GetComponent<AudioScript>().ActiveSliderBar1 = Bar1.GetComponent<Slider>();
-                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar1.gameObject, Bar1.GetComponent<Slider>().value, Bar1.GetComponent<BarLogic>().BarSounds[0]);
-                GetComponent<BarLogic>().Bar1.tag = "Secondary";
+            if (Bar1 != null) {
+                AudioPlayer.GetComponent<AudioScript>().ActiveSliderBar1 = Bar1;
+                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar1.gameObject, Bar1.value, Bar1.GetComponent<BarLogic>().BarSounds[0]);
+                Bar1.tag = "Secondary";
                 // Linked bars are made non-interactable while the drag lasts, so the disabled
                 // colour is what shows on them; its alpha is set to half here.
-                Bar1.GetComponent<Slider>().interactable = false;
-                bar1Color = GetComponent<BarLogic>().Bar1.colors;
+                Bar1.interactable = false;
+                bar1Color = Bar1.colors;
                 Color disabledColor = bar1Color.pressedColor;
                 disabledColor.a = 0.5f;
                 bar1Color.disabledColor = disabledColor;
-                GetComponent<BarLogic>().Bar1.colors = bar1Color;
+                Bar1.colors = bar1Color;
             }
 
-            if (GetComponent<BarLogic>().Bar2 != null) {
-                AudioPlayer.GetComponent<AudioScript>().ActiveSliderBar2 = Bar2.GetComponent<Slider>();
-                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar2.gameObject, Bar2.GetComponent<Slider>().value, Bar2.GetComponent<BarLogic>().BarSounds[0]);
-                GetComponent<BarLogic>().Bar2.tag = "Secondary";
-                Bar2.GetComponent<Slider>().interactable = false;
-                bar2Color = GetComponent<BarLogic>().Bar2.colors;
+            if (Bar2 != null) {
+                AudioPlayer.GetComponent<AudioScript>().ActiveSliderBar2 = Bar2;
+                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar2.gameObject, Bar2.value, Bar2.GetComponent<BarLogic>().BarSounds[0]);
+                Bar2.tag = "Secondary";
+                Bar2.interactable = false;
+                bar2Color = Bar2.colors;
                 Color disabledColor = bar2Color.pressedColor;
                 disabledColor.a = 0.5f;
                 bar2Color.disabledColor = disabledColor;
-                GetComponent<BarLogic>().Bar2.colors = bar2Color;
+                Bar2.colors = bar2Color;
             }
 
-            if (GetComponent<BarLogic>().Bar3 != null) {
-                AudioPlayer.GetComponent<AudioScript>().ActiveSliderBar3 = Bar3.GetComponent<Slider>();
-                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar3.gameObject, Bar3.GetComponent<Slider>().value, Bar3.GetComponent<BarLogic>().BarSounds[0]);
-                GetComponent<BarLogic>().Bar3.tag = "Secondary";
-                Bar3.GetComponent<Slider>().interactable = false;
-                bar3Color = GetComponent<BarLogic>().Bar3.colors;
+            if (Bar3 != null) {
+                AudioPlayer.GetComponent<AudioScript>().ActiveSliderBar3 = Bar3;
+                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar3.gameObject, Bar3.value, Bar3.GetComponent<BarLogic>().BarSounds[0]);
+                Bar3.tag = "Secondary";
+                Bar3.interactable = false;
+                bar3Color = Bar3.colors;
                 Color disabledColor = bar3Color.pressedColor;
                 disabledColor.a = 0.5f;
                 bar3Color.disabledColor = disabledColor;
-                GetComponent<BarLogic>().Bar3.colors = bar3Color;
+                Bar3.colors = bar3Color;
             }
         }
     }
@@ -375,7 +375,7 @@ public class BarLogic : MonoBehaviour {
             barsColor[i].normalColor = disabledColor;
             barsColor[i].highlightedColor = disabledColor;
             bars[i].GetComponent<Slider>().colors = barsColor[i];
-            bars[i].gameObject.tag = "Bar";
+            bars[i].tag = "Bar";
         }
         // The linked bars were locked only while the drag lasted.
         if (Bar1 != null) {
@@ -421,7 +421,7 @@ public class BarLogic : MonoBehaviour {
             bCanMove = false;
             if (Bar1 != null) {
                 newRelatedValue1 = Bar1.value + (prevValue - GetComponent<Slider>().value) * -magnitudeBar1;
-                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar1.gameObject, Bar1.GetComponent<Slider>().value, Bar1.GetComponent<BarLogic>().BarSounds[0]);
+                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar1.gameObject, Bar1.value, Bar1.GetComponent<BarLogic>().BarSounds[0]);
                 // A positive factor moves the linked bar the same way as the dragged one. If the
                 // linked bar is already at the end it would be pushed into, the drag is undone and
                 // that link greys out.
@@ -461,7 +461,7 @@ public class BarLogic : MonoBehaviour {
             }
             if (Bar2 != null) {
                 newRelatedValue2 = Bar2.value + (prevValue - GetComponent<Slider>().value) * -magnitudeBar2;
-                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar2.gameObject, Bar2.GetComponent<Slider>().value, Bar2.GetComponent<BarLogic>().BarSounds[0]);
+                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar2.gameObject, Bar2.value, Bar2.GetComponent<BarLogic>().BarSounds[0]);
                 if (magnitudeBar2 > 0) {
                     if (prevValue - GetComponent<Slider>().value > 0) {
                         if (Bar2.value == 0) {
@@ -499,7 +499,7 @@ public class BarLogic : MonoBehaviour {
             if (Bar3 != null) {
 
                 newRelatedValue3 = Bar3.value + (prevValue - GetComponent<Slider>().value) * -magnitudeBar3;
-                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar3.gameObject, Bar3.GetComponent<Slider>().value, Bar3.GetComponent<BarLogic>().BarSounds[0]);
+                AudioPlayer.GetComponent<AudioScript>().PlayBarAudio(Bar3.gameObject, Bar3.value, Bar3.GetComponent<BarLogic>().BarSounds[0]);
                 if (magnitudeBar3 > 0) {
                     if (prevValue - GetComponent<Slider>().value > 0) {
                         if (Bar3.value == 0) {
@@ -624,53 +624,53 @@ public class BarLogic : MonoBehaviour {
     }
 
     /// <summary>
-    /// The parameter compares a float with 1, 2 or 3. Any other number changes nothing.
+    /// The parameter is the link's number, 1, 2 or 3. Any other number changes nothing.
     /// </summary>
-    void ChangePressedToGrey(float barNumber) {
+    void ChangePressedToGrey(int barNumber) {
         Color greyColor = new Color(0.25f, 0.25f, 0.25f, 0.75f);
 
-        if (GetComponent<BarLogic>().Bar1 != null && barNumber == 1) {
-            bar1Color = GetComponent<BarLogic>().Bar1.colors;
+        if (Bar1 != null && barNumber == 1) {
+            bar1Color = Bar1.colors;
             bar1Color.disabledColor = greyColor;
-            GetComponent<BarLogic>().Bar1.colors = bar1Color;
+            Bar1.colors = bar1Color;
         }
-        if (GetComponent<BarLogic>().Bar2 != null && barNumber == 2) {
-            bar2Color = GetComponent<BarLogic>().Bar2.colors;
+        if (Bar2 != null && barNumber == 2) {
+            bar2Color = Bar2.colors;
             bar2Color.disabledColor = greyColor;
-            GetComponent<BarLogic>().Bar2.colors = bar2Color;
+            Bar2.colors = bar2Color;
         }
-        if (GetComponent<BarLogic>().Bar3 != null && barNumber == 3) {
-            bar3Color = GetComponent<BarLogic>().Bar3.colors;
+        if (Bar3 != null && barNumber == 3) {
+            bar3Color = Bar3.colors;
             bar3Color.disabledColor = greyColor;
-            GetComponent<BarLogic>().Bar3.colors = bar3Color;
+            Bar3.colors = bar3Color;
         }
     }
     /// <summary>
     /// Restores a link's disabled colour to its pressed colour at half alpha, the same look that
     /// OnPointerDown gives it.
     /// </summary>
-    void ChangePressedBack(float barNumber) {
+    void ChangePressedBack(int barNumber) {
 
-        if (GetComponent<BarLogic>().Bar1 != null && barNumber == 1) {
-            bar1Color = GetComponent<BarLogic>().Bar1.colors;
+        if (Bar1 != null && barNumber == 1) {
+            bar1Color = Bar1.colors;
             Color disabledColor = bar1Color.pressedColor;
             disabledColor.a = 0.5f;
             bar1Color.disabledColor = disabledColor;
-            GetComponent<BarLogic>().Bar1.colors = bar1Color;
+            Bar1.colors = bar1Color;
         }
-        if (GetComponent<BarLogic>().Bar2 != null && barNumber == 2) {
-            bar2Color = GetComponent<BarLogic>().Bar2.colors;
+        if (Bar2 != null && barNumber == 2) {
+            bar2Color = Bar2.colors;
             Color disabledColor = bar2Color.pressedColor;
             disabledColor.a = 0.5f;
             bar2Color.disabledColor = disabledColor;
-            GetComponent<BarLogic>().Bar2.colors = bar2Color;
+            Bar2.colors = bar2Color;
         }
-        if (GetComponent<BarLogic>().Bar3 != null && barNumber == 3) {
-            bar3Color = GetComponent<BarLogic>().Bar3.colors;
+        if (Bar3 != null && barNumber == 3) {
+            bar3Color = Bar3.colors;
             Color disabledColor = bar3Color.pressedColor;
             disabledColor.a = 0.5f;
             bar3Color.disabledColor = disabledColor;
-            GetComponent<BarLogic>().Bar3.colors = bar3Color;
+            Bar3.colors = bar3Color;
         }
     }
 }
