@@ -76,12 +76,12 @@ public class BarController : MonoBehaviour
     {
         GameObject[] allBars = GameObject.FindGameObjectsWithTag("Bar");
 
-        Bar1 = allBars[Random.Range(0, allBars.Length)].gameObject.transform;
+        Bar1 = allBars[Random.Range(0, allBars.Length)].transform;
         if(Bar1 == this.gameObject.transform)
         {
             Bar1 = null;
         }
-        Bar2 = allBars[Random.Range(0, allBars.Length)].gameObject.transform;
+        Bar2 = allBars[Random.Range(0, allBars.Length)].transform;
         if (Bar2 == this.gameObject.transform || Bar2 == Bar1)
         {
             Bar2 = null;
@@ -146,23 +146,23 @@ public class BarController : MonoBehaviour
         transform.position = Vector2.Lerp(transform.position, mousePos, Time.deltaTime * speed);
     }
 
-    void MoveOther(Transform k, Vector2 newPos, float speed)
+    void MoveOther(Transform bar, Vector2 newPos, float speed)
     {
-        k.transform.position = Vector2.Lerp(k.position, newPos, Time.deltaTime * speed);
+        bar.transform.position = Vector2.Lerp(bar.position, newPos, Time.deltaTime * speed);
     }
 
     /// <summary>
     /// The offset is measured from this bar's current y, so this must run before this bar moves
     /// itself.
     /// </summary>
-    void MoveOther(Transform k, float m, Vector2 target, float speed)
+    void MoveOther(Transform bar, float magnitude, Vector2 target, float speed)
     {
-        Vector2 newPos = new Vector2(k.position.x, k.position.y + (target.y - transform.position.y) * m);
+        Vector2 newPos = new Vector2(bar.position.x, bar.position.y + (target.y - transform.position.y) * magnitude);
 
         //cap the position
         newPos = CheckCap(newPos, true);
 
-        k.transform.position = Vector2.Lerp(k.position, newPos, Time.deltaTime * speed);
+        bar.transform.position = Vector2.Lerp(bar.position, newPos, Time.deltaTime * speed);
     }
 
     bool capReached(float y)

@@ -29,28 +29,28 @@ public class LevelManagerScript : MonoBehaviour {
             // fails to parse becomes 0.
             string[] levelDataValues = levelDataLines[i].Split(","[0]);
 
-            LevelLogic me = new LevelLogic();
+            LevelLogic row = new LevelLogic();
 
-            int.TryParse(levelDataValues[0], out me.level);
-            int.TryParse(levelDataValues[1], out me.numberOfBars);
-            int.TryParse(levelDataValues[2], out me.bar0);
-            int.TryParse(levelDataValues[3], out me.bar1);
-            int.TryParse(levelDataValues[4], out me.bar2);
-            int.TryParse(levelDataValues[5], out me.bar3);
-            int.TryParse(levelDataValues[6], out me.bar4);
-            int.TryParse(levelDataValues[7], out me.bar5);
-            int.TryParse(levelDataValues[8], out me.bar6);
-            int.TryParse(levelDataValues[9], out me.bar7);
-            int.TryParse(levelDataValues[10], out me.bar8);
-            int.TryParse(levelDataValues[11], out me.bar9);
-            int.TryParse(levelDataValues[12], out me.bar10);
-            int.TryParse(levelDataValues[13], out me.bar11);
-            int.TryParse(levelDataValues[14], out me.bar12);
-            int.TryParse(levelDataValues[15], out me.bar13);
-            int.TryParse(levelDataValues[16], out me.chord);
+            int.TryParse(levelDataValues[0], out row.level);
+            int.TryParse(levelDataValues[1], out row.numberOfBars);
+            int.TryParse(levelDataValues[2], out row.bar0);
+            int.TryParse(levelDataValues[3], out row.bar1);
+            int.TryParse(levelDataValues[4], out row.bar2);
+            int.TryParse(levelDataValues[5], out row.bar3);
+            int.TryParse(levelDataValues[6], out row.bar4);
+            int.TryParse(levelDataValues[7], out row.bar5);
+            int.TryParse(levelDataValues[8], out row.bar6);
+            int.TryParse(levelDataValues[9], out row.bar7);
+            int.TryParse(levelDataValues[10], out row.bar8);
+            int.TryParse(levelDataValues[11], out row.bar9);
+            int.TryParse(levelDataValues[12], out row.bar10);
+            int.TryParse(levelDataValues[13], out row.bar11);
+            int.TryParse(levelDataValues[14], out row.bar12);
+            int.TryParse(levelDataValues[15], out row.bar13);
+            int.TryParse(levelDataValues[16], out row.chord);
 
             // The list is static, so a second instance of this script appends the table again.
-            levels.Add(me);
+            levels.Add(row);
         }
 
     }
