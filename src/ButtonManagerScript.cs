@@ -201,7 +201,7 @@ public class ButtonManagerScript : MonoBehaviour {
     /// bought.
     /// </summary>
     public void HideIAP() {
-        IapButton.gameObject.SetActive(false);
+        IapButton.SetActive(false);
     }
     
 
@@ -434,7 +434,7 @@ public class ButtonManagerScript : MonoBehaviour {
     /// Pointer-up stops repetition and lets BarManager finish the step.
     /// </summary>
     public void IncreaseUp() {
-        holdingIncrease = (false);
+        holdingIncrease = false;
         BarMgr.GetComponent<BarManager>().IncreaseUp();
 
     }
@@ -451,7 +451,7 @@ public class ButtonManagerScript : MonoBehaviour {
     }
 
     public void DecreaseUp() {
-        holdingDecrease = (false);
+        holdingDecrease = false;
         BarMgr.GetComponent<BarManager>().DecreaseUp();
 
     }
@@ -551,8 +551,7 @@ public class ButtonManagerScript : MonoBehaviour {
 
             Screen.orientation = ScreenOrientation.AutoRotation;
 
-            string mode = "Landscape";
-            PlayerPrefs.SetString("Orientation", mode);
+            PlayerPrefs.SetString("Orientation", "Landscape");
             PlayerPrefs.Save();
 
             for (int i = 0; i < bars.Length; i++) {
@@ -582,8 +581,7 @@ public class ButtonManagerScript : MonoBehaviour {
 
         Screen.orientation = ScreenOrientation.AutoRotation;
 
-        string mode = "Portrait";
-        PlayerPrefs.SetString("Orientation", mode);
+        PlayerPrefs.SetString("Orientation", "Portrait");
         PlayerPrefs.Save();
 
         for (int i = 0; i < bars.Length; i++) {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayerManagerScript : MonoBehaviour
@@ -103,9 +104,7 @@ public class PlayerManagerScript : MonoBehaviour
     
     public void SaveAnalytics()
     {
-        AnalyticsManagerScript am = AnalyticsManagerScript.Instance;
-        string eventname = "level completed";
-        System.Collections.Generic.Dictionary<string, object> customAttributes = new System.Collections.Generic.Dictionary<string, object>();
+        Dictionary<string, object> customAttributes = new Dictionary<string, object>();
 
         customAttributes.Add("current level", BarMgr.GetComponent<BarManager>().levelCounter);
         // Read after SaveState in the same flow, this already includes the level just finished.
@@ -113,6 +112,6 @@ public class PlayerManagerScript : MonoBehaviour
         customAttributes.Add("time to complete", TimeMgr.GetComponent<TimeManagerScript>().currentTime);
         customAttributes.Add("number of taps", TimeMgr.GetComponent<TimeManagerScript>().currentTaps);        
 
-        am.logEvent(eventname, customAttributes);
+        AnalyticsManagerScript.Instance.logEvent("level completed", customAttributes);
     }
 }

@@ -77,8 +77,7 @@ public class TouchScript : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndDr
 	/// -50.
 	/// </summary>
 	public void setPosition() {
-		float realtimeSliderValue = mySlider.value;
-		float newY = mySlider.GetComponent<RectTransform>().sizeDelta.y * realtimeSliderValue - mySlider.GetComponent<RectTransform>().sizeDelta.y/2;
+		float newY = mySlider.GetComponent<RectTransform>().sizeDelta.y * mySlider.value - mySlider.GetComponent<RectTransform>().sizeDelta.y/2;
 		GetComponent<RectTransform>().localPosition = new Vector3(GetComponent<RectTransform>().localPosition.x, newY, GetComponent<RectTransform>().localPosition.z);
 	}
 	

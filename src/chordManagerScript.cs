@@ -68,15 +68,15 @@ public class chordManagerScript : MonoBehaviour {
 
         // The last note is taken as the highest, so each chord's notes must be listed in ascending
         // order.
-        highestNoteValue = ChordArray[currentChord].notes[(ChordArray[currentChord].notes.Length - 1)];
+        highestNoteValue = ChordArray[currentChord].notes[ChordArray[currentChord].notes.Length - 1];
 
-        allNotes = (NoteClips.Length - 1);
+        allNotes = NoteClips.Length - 1;
 
         rootNoteMax = allNotes - highestNoteValue;
 
         // Root is 1-based. With 21 clips and a top note of 7: allNotes 20, rootNoteMax 13, root in
         // 1..13, top index 7+13-1=19. Index 20 is never reached.
-        rootNote = Random.Range(1, (rootNoteMax + 1));
+        rootNote = Random.Range(1, rootNoteMax + 1);
 
         for (int i = 0; i < ChordArray[currentChord].notes.Length; i++) {
             int tempNoteValue = ChordArray[currentChord].notes[i] + rootNote - 1;
@@ -105,7 +105,7 @@ public class chordManagerScript : MonoBehaviour {
 
         // Each bar fades to an equal share, minus a margin: 4 bars give 0.25-0.05=0.2. activeBars
         // must not be empty.
-        targetVolume = (1f / (activeBars.Length)) - 0.05f;
+        targetVolume = 1f / activeBars.Length - 0.05f;
 
         // Every fifth level plays a longer 4 s fade-out; other levels fade over 1.5 s. Clips are
         // cleared afterwards in both cases.
