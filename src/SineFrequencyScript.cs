@@ -24,7 +24,7 @@ public class SineFrequencyScript : MonoBehaviour
 	void OnAudioFilterRead(float[] data, int channels)
     {
         // this is how far the angle advances per sample
-        float waveLength = 2 * Mathf.PI * (frequency / outputSampleRate);
+        float angleStep = 2 * Mathf.PI * (frequency / outputSampleRate);
 
          // make local version of our accumulator
          float localtheta = theta;
@@ -41,9 +41,9 @@ public class SineFrequencyScript : MonoBehaviour
                          data[i + 1] = data[i];
                      }
                       
-                      // increase by the wavelength interval, kept within one turn so the float
+                      // increase by the angle step, kept within one turn so the float
                       // keeps its precision
-                      localtheta = (localtheta + waveLength) % (2 * Mathf.PI);
+                      localtheta = (localtheta + angleStep) % (2 * Mathf.PI);
 
                  }
 
